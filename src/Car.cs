@@ -202,11 +202,12 @@ public class Car : MonoBehaviour {
 			// Opposing-lane missions only count cars driving backward.
 			if(m.isOnlyOpposingLane && !isBackward) missionNeedsArrow = false;
 			
-			if(missionNeedsArrow)
-				needArrow = true;
+			if(!missionNeedsArrow)
+				continue;
+			needArrow = true;
 			
-			// Each unfinished mission overwrites range, so the last matching mission in the list
-			// decides it.
+			// Only a mission that needs the arrow on this car sets range, so the last such mission
+			// in the list decides it.
 			if(m.maxDistance > 0)
 			{
 				range.x = m.minDistance;

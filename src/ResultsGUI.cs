@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Game;
 
 public class ResultsGUI : GUI_Base {
 	[Space(20)]
@@ -63,9 +62,6 @@ public class ResultsGUI : GUI_Base {
 		
 		txt_distance.SetText((distance/1000f).ToString("F1")+" mi");
 		txt_score.SetText(Util.FormatCash(score));
-		// The flag is static, so it outlives this screen. Once a video doubling has happened,
-		// later runs also display twice their cash here, while the amount actually credited is not
-		// touched.
 		if(isCashDoubled) {
 			txt_cash.SetText("$"+Util.FormatCash(cash*2));
 		} else {
@@ -93,7 +89,7 @@ public class ResultsGUI : GUI_Base {
 		RefreshGUI();
 		
 		// Submit scores
-		if(User.GameMode==eGameMode.oneway) {
+		if(User.GameMode==eGameMode.Normal) {
 			PluginManager.social.SubmitScore(eLeaderboard.OneWayScore, score);
 			PluginManager.social.SubmitScore(eLeaderboard.OneWayDistance, distance);
 		} else {

@@ -1,0 +1,4 @@
+public static class CoreManager
+{
+	public enum eNotificationRepeatInterval { None, Day, Week }
+}
