@@ -28,7 +28,7 @@ public class GUI2D : MonoBehaviour
 	public ParticleSystem fxYellowShine;
 
 	/// <summary>
-	/// The object under the pointer on the frame the button went up, else null.
+	/// The object under the pointer on the frame the button went up or a touch ended, else null.
 	/// </summary>
 	public Transform tappedObject;
 
@@ -38,6 +38,8 @@ public class GUI2D : MonoBehaviour
 	// Per screen: { back, next }.
 	Dictionary<GUI_Base, eID[]> navigation = new Dictionary<GUI_Base, eID[]>();
 	Camera cam;
+	Vector3 lastTouch;
+	int lastTouchCount;
 
 	#endregion
 	//======================================================================
@@ -66,9 +68,20 @@ public class GUI2D : MonoBehaviour
 	{
 		escHandled = false;
 		tappedObject = null;
-		if (Input.GetMouseButtonUp(0))
+		Vector3 point = Input.mousePosition;
+		bool up = Input.GetMouseButtonUp(0);
+		// A touch that ended taps where it was last seen.
+		if (Input.touchCount < lastTouchCount)
 		{
-			tappedObject = Physics2D.Raycast(cam.ScreenToWorldPoint(Input.mousePosition), Vector2.zero).transform;
+			up = true;
+			point = lastTouch;
+		}
+		if (Input.touchCount > 0)
+			lastTouch = Input.touches[0].position;
+		lastTouchCount = Input.touchCount;
+		if (up)
+		{
+			tappedObject = Physics2D.Raycast(cam.ScreenToWorldPoint(point), Vector2.zero).transform;
 		}
 	}
 

@@ -12,7 +12,9 @@ public class MenuTests : SceneTest
 	public void FirstBikeChoiceGrantsSelectsAndSavesTheBike()
 	{
 		Assert.Contains("SCOOTER | CRUISER", Shown);
-		Play.Tap("btn_bike2");
+		// A finger lifted from the button taps it, as the mouse does.
+		Play.Hold("btn_bike2", 0.1f);
+		Play.Wait(0.1f);
 		Play.Tap("btn_select");
 		Assert.True(User.IsBikeOwned(eBike.Cruiser));
 		Assert.Equal((int)eBike.Cruiser, User.SelectedBike);
