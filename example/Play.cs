@@ -17,7 +17,8 @@ public static class Play
 		EngineHost.prefsFile = prefsFile;
 		Scenes.Register();
 		EngineHost.LoadScene(1);
-		Wait(0.5f);
+		// TopBarGUI ignores taps in the first second.
+		Wait(1);
 	}
 
 	public static void Wait(float seconds)

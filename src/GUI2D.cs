@@ -113,6 +113,12 @@ public class GUI2D : MonoBehaviour
 		// An Init that closed its own screen (e.g. no store product) cancels the opening.
 		if (gui.gameObject.activeSelf)
 			StartCoroutine(ShowOf(gui));
+		// A dialog that Init opened counts as shown after its screen, so it answers Escape first.
+		if (yesNoGUI.isShown)
+		{
+			shownOrder.Remove(yesNoGUI);
+			shownOrder.Add(yesNoGUI);
+		}
 	}
 
 	IEnumerator ShowOf(GUI_Base gui)

@@ -8,9 +8,15 @@ public class Progressbar : MonoBehaviour
 {
 	// Each call takes a new number, so a newer call stops a running animation.
 	int version;
+	// The value the running animation aims at; NaN when none runs.
+	float target = float.NaN;
 
 	public void SetProgress(float p)
 	{
+		// A plain set to the value the running animation aims at leaves it running.
+		if (p == target)
+			return;
+		target = float.NaN;
 		version++;
 		Set(p);
 	}
@@ -20,6 +26,7 @@ public class Progressbar : MonoBehaviour
 	/// </summary>
 	public void SetProgress(float from, float to, float seconds)
 	{
+		target = to;
 		GUI2D.Instance.StartCoroutine(Animate(from, to, seconds, ++version));
 	}
 
@@ -30,7 +37,10 @@ public class Progressbar : MonoBehaviour
 			float k = seconds > 0 ? Mathf.Clamp01(t / seconds) : 1;
 			Set(Mathf.Lerp(from, to, k));
 			if (k >= 1)
+			{
+				target = float.NaN;
 				yield break;
+			}
 			yield return null;
 		}
 	}

@@ -31,10 +31,11 @@ public class MenuTests : SceneTest
 		return w.ToString();
 	}
 
-	// Opens the results as GameLogic does; true when an AppLovin interstitial showed.
+	// Closes the HUD and opens the results as GameLogic does; true when an AppLovin interstitial showed.
 	static bool Results()
 	{
 		GameLogic.PossibleAdCount = ResultsGUI.adcount = 1;
+		GUI2D.Instance.CloseGUI(GUI2D.Instance.guis[(int)GUI2D.eID.hud]);
 		return Log(() => { GUI2D.Instance.OpenGUI(GUI2D.eID.results, GUI2D.eID.garage, GUI2D.eID.gm_select); Play.Wait(0.5f); }).Contains("interstitial shown");
 	}
 
@@ -177,6 +178,11 @@ public class MenuTests : SceneTest
 		{
 			User.PlayCount = 7;
 			RaceStopped();
+			Results();
+			// Escape answers the dialog, not the results under it.
+			Play.Key();
+			Assert.DoesNotContain("[YesNoGUI]", Shown);
+			Assert.Contains("[ResultsGUI]", Shown);
 			Results();
 			Assert.Contains("Do you enjoy the game?", Shown);
 			Play.Tap("btn_ok");

@@ -230,6 +230,14 @@ public class PlayerTests : SceneTest
 			MissionSystem.OnNearMiss(C(eCarColor.blue));
 			MissionSystem.OnOverTake(C(eCarColor.grey));
 		}
+		// The grown progress animates for the whole second.
+		Transform bar = GUI2D.Instance.topBar.pb_level.transform;
+		for (int i = 0; i < 30 && bar.localScale.x < 0.34f; i++)
+			Play.Wait(Play.Step);
+		Play.Wait(0.75f);
+		Assert.InRange(bar.localScale.x, 0.7f, 0.95f);
+		Play.Wait(0.45f);
+		Assert.Equal(1, bar.localScale.x, 3);
 		StringWriter log = new StringWriter();
 		TextWriter console = Console.Out;
 		Console.SetOut(log);
