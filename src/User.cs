@@ -177,7 +177,6 @@ public static class User {
 
 	public static bool Helmet {
 		get { return GetBool("Helmet", true); }
-		set { SetBool("Helmet", value); }
 	}
 
 	// 0: the rider's view, 1: the chase camera.

@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Reflection;
 using Services;
 using UnityEngine;
@@ -31,5 +33,23 @@ public abstract class SceneTest
 		Play.Scene("game");
 		if (User.PlayCount == 0)
 			Play.Tap("btn_selectControl");
+	}
+
+	/// <summary>What the game printed while a ran.</summary>
+	protected static string Log(Action a)
+	{
+		TextWriter o = Console.Out;
+		StringWriter w = new StringWriter();
+		Console.SetOut(w);
+		try { a(); } finally { Console.SetOut(o); }
+		return w.ToString();
+	}
+
+	/// <summary>Closes the HUD and opens the results as GameLogic does; returns what they printed.</summary>
+	protected static string Results()
+	{
+		GameLogic.PossibleAdCount = ResultsGUI.adcount = 1;
+		GUI2D.Instance.CloseGUI(GUI2D.Instance.guis[(int)GUI2D.eID.hud]);
+		return Log(() => { GUI2D.Instance.OpenGUI(GUI2D.eID.results, GUI2D.eID.garage, GUI2D.eID.gm_select); Play.Wait(0.5f); });
 	}
 }

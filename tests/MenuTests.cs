@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
@@ -20,23 +19,6 @@ public class MenuTests : SceneTest
 		Assert.Equal((int)eBike.Cruiser, User.SelectedBike);
 		Assert.Contains("YOU OWN 1/6 BIKES", Shown);
 		Assert.DoesNotContain("[StartBikeSelectGUI]", Shown);
-	}
-
-	static string Log(Action a)
-	{
-		TextWriter o = Console.Out;
-		StringWriter w = new StringWriter();
-		Console.SetOut(w);
-		try { a(); } finally { Console.SetOut(o); }
-		return w.ToString();
-	}
-
-	// Closes the HUD and opens the results as GameLogic does; true when an AppLovin interstitial showed.
-	static bool Results()
-	{
-		GameLogic.PossibleAdCount = ResultsGUI.adcount = 1;
-		GUI2D.Instance.CloseGUI(GUI2D.Instance.guis[(int)GUI2D.eID.hud]);
-		return Log(() => { GUI2D.Instance.OpenGUI(GUI2D.eID.results, GUI2D.eID.garage, GUI2D.eID.gm_select); Play.Wait(0.5f); }).Contains("interstitial shown");
 	}
 
 	static void RaceStopped()
@@ -123,6 +105,8 @@ public class MenuTests : SceneTest
 		Play.Open("gm_select");
 		Assert.Contains("1,234 | 56,789 | 6 | FULL", Shown);
 		Assert.DoesNotContain("btn_twoWay", Shown);
+		Play.Tap("btn_twoWay");
+		Assert.Equal(eGameMode.Normal, User.GameMode);
 		Assert.Contains("GameServices: leaderboards", Log(() => Play.Tap("btn_ranking")));
 		User.ConsumeLives(6);
 		Assert.Contains("no outofenergy screen", Log(() => Play.Tap("btn_play")));
@@ -131,9 +115,12 @@ public class MenuTests : SceneTest
 		User.MissionLevel = 5;
 		Play.Open("gm_select");
 		Assert.Contains("btn_twoWay", Shown);
+		Play.Tap("btn_twoWay");
+		Assert.Equal(eGameMode.Reverse, User.GameMode);
 		Play.Tap("btn_play");
 		Assert.Equal(2, Application.loadedLevel);
 		Assert.Equal(5, User.Lives);
+		Assert.Contains("GameServices: TwoWayScore", Results());
 	}
 
 	[Fact]
@@ -206,13 +193,13 @@ public class MenuTests : SceneTest
 		Assert.Equal(2, ads);
 		RaceStopped();
 		ChartboostPlugin.OnHasCachedFullscreenAd();
-		Assert.False(Results());
+		Assert.DoesNotContain("interstitial shown", Results());
 		Assert.False(PluginManager.ads.HasCachedFullscreenAd(eAdNetwork.Chartboost));
 		ChartboostPlugin.OnHasCachedFullscreenAd();
 		ChartboostPlugin.OnNotHasCachedFullscreenAd();
-		Assert.True(Results());
+		Assert.Contains("interstitial shown", Results());
 		User.HasNoAdsIAP = true;
-		Assert.False(Results());
+		Assert.DoesNotContain("interstitial shown", Results());
 	}
 
 	[Fact]
@@ -245,7 +232,8 @@ public class MenuTests : SceneTest
 			Assert.True(User.HasNoAdsIAP && User.HasPremiumIAP);
 			Assert.Equal(ShopGUI.iapPackValues[2], User.Cash);
 			Assert.Contains("Analytics: IAPBought Product=IapPack1_C", log);
-			Assert.Contains("Cash\t80000", File.ReadAllText(file));
+			Play.Start(file);
+			Assert.Equal(ShopGUI.iapPackValues[2], User.Cash);
 			Play.Start();
 			Play.Open("shop");
 			Play.Tap("btn_restore");

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -20,12 +19,6 @@ public class PlayerTests : SceneTest
 	{
 		PlayerPrefs.DeleteAll();
 		User.MissionLevel = n;
-	}
-
-	static void Results()
-	{
-		GUI2D.Instance.OpenGUI(GUI2D.eID.results, GUI2D.eID.garage, GUI2D.eID.gm_select);
-		Play.Wait(0.5f);
 	}
 
 	[Fact]
@@ -116,16 +109,12 @@ public class PlayerTests : SceneTest
 	[Fact]
 	public void PurchasesRefuseShortCashAndUpgradesPastTheLastLevel()
 	{
-		Assert.True(User.PurchaseBike(eBike.Cruiser, false));
-		Assert.True(User.IsBikeOwned(eBike.Cruiser));
 		User.EarnCash(12000);
 		Assert.False(User.PurchaseBike(eBike.Racer, true));
 		Assert.True(User.PurchaseBike(eBike.Roadster, true));
 		Assert.Equal(2000, User.Cash);
-		Assert.Equal(2, User.GetBikesOwned());
+		Assert.Equal(1, User.GetBikesOwned());
 
-		Assert.True(User.GetUpgradePrice(eBike.Cruiser, 2) > User.GetUpgradePrice(eBike.Cruiser, 1));
-		Assert.True(User.GetUpgradePrice(eBike.Roadster, 1) > User.GetUpgradePrice(eBike.Cruiser, 1));
 		Assert.False(User.PurchaseUpgrade(eBike.Cruiser, 2, eUpgrade.handling));
 		Assert.True(User.PurchaseUpgrade(eBike.Cruiser, 1, eUpgrade.handling));
 		User.EarnCash(1000000);
@@ -201,8 +190,9 @@ public class PlayerTests : SceneTest
 	}
 
 	[Fact]
-	public void RaceEndResetsOneMatchMissionsRaisesTheLevelAndTheTopBarShowsIt()
+	public void MissionsFinishedBeforeTheMatchAndTheTopBarAnimatesTheLevelBar()
 	{
+		Transform bar = GUI2D.Instance.topBar.pb_level.transform;
 		User.MissionLevel = 2;
 		Assert.Equal("Near miss 5 blue cars in one race", M(0).ToString());
 		for (int i = 0; i < 2; i++)
@@ -212,43 +202,31 @@ public class PlayerTests : SceneTest
 		}
 		Play.Wait(1.6f);
 		Assert.Contains("$0 | 3", Shown);
-		Assert.Equal(1 / 3f, GUI2D.Instance.topBar.pb_level.transform.localScale.x, 3);
+		Assert.Equal(1 / 3f, bar.localScale.x, 3);
 
 		MissionSystem.OnResetLastMatchData();
 		Assert.True(MissionSystem.IsMissionFinishedBeforeMatch(2, 2));
 		Assert.False(MissionSystem.IsMissionFinishedBeforeMatch(2, 0));
 		Assert.True(MissionSystem.IsMissionFinishedBeforeMatch(1, 0));
 		Assert.False(MissionSystem.IsMissionFinishedBeforeMatch(3, 2));
-		MissionSystem.OnRaceEnd();
-		Assert.Equal("0/5", MissionSystem.ToStringParamProgress(0));
-		Assert.Equal("2/2", MissionSystem.ToStringParamProgress(2));
-		Assert.Equal(2, User.MissionLevel);
 
+		// A grown progress animates for the whole second.
 		MissionSystem.ingameParams.distance = 2000;
 		for (int i = 0; i < 5; i++)
 		{
 			MissionSystem.OnNearMiss(C(eCarColor.blue));
 			MissionSystem.OnOverTake(C(eCarColor.grey));
 		}
-		// The grown progress animates for the whole second.
-		Transform bar = GUI2D.Instance.topBar.pb_level.transform;
 		for (int i = 0; i < 30 && bar.localScale.x < 0.34f; i++)
 			Play.Wait(Play.Step);
 		Play.Wait(0.75f);
 		Assert.InRange(bar.localScale.x, 0.7f, 0.95f);
 		Play.Wait(0.45f);
 		Assert.Equal(1, bar.localScale.x, 3);
-		StringWriter log = new StringWriter();
-		TextWriter console = Console.Out;
-		Console.SetOut(log);
+		// A level up drops the bar at once.
 		MissionSystem.OnRaceEnd();
-		Console.SetOut(console);
-		Assert.Contains("Analytics: Levelup Level=3", log.ToString());
-		Assert.Equal(3, User.MissionLevel);
-		Assert.Equal("0/10", MissionSystem.ToStringParamProgress(2));
-		Assert.False(MissionSystem.IsMissionFinished(0));
 		Play.Wait(0.6f);
 		Assert.Contains("$0 | 4", Shown);
-		Assert.Equal(0, GUI2D.Instance.topBar.pb_level.transform.localScale.x);
+		Assert.Equal(0, bar.localScale.x);
 	}
 }

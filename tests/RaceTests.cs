@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using Services;
 using UnityEngine;
 using Xunit;
@@ -9,7 +7,7 @@ public class RaceTests : SceneTest
 {
 	static BikeController Bike { get { return BikeController.Instance; } }
 	static HUD Hud { get { return (HUD)GUI2D.Instance.guis[(int)GUI2D.eID.hud]; } }
-	static ResultsGUI Results { get { return (ResultsGUI)GUI2D.Instance.guis[(int)GUI2D.eID.results]; } }
+	static ResultsGUI ResultsScreen { get { return (ResultsGUI)GUI2D.Instance.guis[(int)GUI2D.eID.results]; } }
 	static float Z { get { return Bike.transform.position.z; } }
 
 	// Freezes the traffic and sets its first cars at these (x, distance ahead) spots, the rest far away.
@@ -60,11 +58,7 @@ public class RaceTests : SceneTest
 		Play.Hold("btnBrake", 1);
 		Assert.True(Bike.currentSpeed < v - 15);
 
-		TextWriter o = Console.Out, log = new StringWriter();
-		Console.SetOut(log);
-		Play.Tap("btnPause");
-		Console.SetOut(o);
-		Assert.Contains("no pause screen", log.ToString());
+		Assert.Contains("no pause screen", Log(() => Play.Tap("btnPause")));
 		Assert.True(Bike.isPaused);
 		Assert.DoesNotContain("[HUD]", Shown);
 	}
@@ -117,7 +111,7 @@ public class RaceTests : SceneTest
 		Assert.Equal(r.distance, User.BestDistance);
 		Assert.Equal(r.score, GameServices.bestScores["OneWayScore"]);
 		Assert.Equal(r.distance, GameServices.bestScores["OneWayDistance"]);
-		Assert.True(Results.go_best_score.activeSelf && Results.go_best_distance.activeSelf);
+		Assert.True(ResultsScreen.go_best_score.activeSelf && ResultsScreen.go_best_distance.activeSelf);
 		string s = Util.FormatCash(r.score), d = (r.distance / 1000f).ToString("F1") + " mi";
 		Assert.Contains("[ResultsGUI] " + s + " | " + d + " | $" + Util.FormatCash(r.cash) + " | " + s + " | " + d, Shown);
 
@@ -261,7 +255,7 @@ public class RaceTests : SceneTest
 		Assert.Equal(1, User.PlayCount);
 		Assert.Equal(99999, User.BestScoreOneWay);
 		Assert.Equal(99999, User.BestDistance);
-		Assert.False(Results.go_best_score.activeSelf || Results.go_best_distance.activeSelf);
+		Assert.False(ResultsScreen.go_best_score.activeSelf || ResultsScreen.go_best_distance.activeSelf);
 		Assert.Contains("$" + Util.FormatCash(User.Cash), Shown);
 	}
 

@@ -7,7 +7,7 @@ namespace Services
 	public static class GameServices
 	{
 		public static readonly Dictionary<string, int> bestScores = new Dictionary<string, int>();
-		public static readonly List<string> achievements = new List<string>();
+		static readonly List<string> achievements = new List<string>();
 
 		public static void SubmitScore(string board, int score)
 		{

@@ -7,12 +7,11 @@ using System.Text;
 
 namespace UnityEngine
 {
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
 	public static class Application
 	{
 		public static int loadedLevel { get; internal set; }
-		public static string loadedLevelName { get; internal set; } = "";
 		public static NetworkReachability internetReachability { get { return EngineHost.reachability; } }
 
 		// Done at the end of the frame.
@@ -35,16 +34,12 @@ namespace UnityEngine
 		static CultureInfo inv = CultureInfo.InvariantCulture;
 
 		static T Get<T>(string key, T def) { object v; return data.TryGetValue(key, out v) && v is T ? (T)v : def; }
-		public static int GetInt(string key) { return Get(key, 0); }
 		public static int GetInt(string key, int defaultValue) { return Get(key, defaultValue); }
-		public static float GetFloat(string key) { return Get(key, 0f); }
 		public static float GetFloat(string key, float defaultValue) { return Get(key, defaultValue); }
-		public static string GetString(string key) { return Get(key, ""); }
 		public static string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
 		public static void SetInt(string key, int value) { data[key] = value; }
 		public static void SetFloat(string key, float value) { data[key] = value; }
 		public static void SetString(string key, string value) { data[key] = value ?? ""; }
-		public static bool HasKey(string key) { return data.ContainsKey(key); }
 		public static void DeleteAll() { data.Clear(); }
 
 		public static void Save()

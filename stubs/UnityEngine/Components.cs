@@ -49,8 +49,7 @@ namespace UnityEngine
 
 	public class ParticleSystem : Component
 	{
-		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = true; }
+		public void Play() { }
 	}
 
 	public class BoxCollider : Component
@@ -113,7 +112,6 @@ namespace UnityEngine
 		public int priority = 128;
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = clip != null; }
-		public void Stop() { isPlaying = false; }
 		public void PlayOneShot(AudioClip clip) { if (clip != null) isPlaying = true; }
 	}
 }

@@ -35,7 +35,6 @@ namespace UnityEngine
 			foreach (GameObject g in all.ToArray())
 				if (g.transform.parent == null && !g.keep) Kill(g);
 			Application.loadedLevel = index;
-			Application.loadedLevelName = scenes[index].name;
 			scenes[index].build();
 		}
 
@@ -90,7 +89,6 @@ namespace UnityEngine
 			PlayerPrefs.DeleteAll();
 			SetScreen(1136, 640);
 			Application.loadedLevel = 0;
-			Application.loadedLevelName = "";
 		}
 
 		// A prefab: out of the scene, no life cycle; Instantiate of it makes live objects.

@@ -13,7 +13,6 @@ namespace UnityEngine
 		internal static bool down, up;
 		internal static Touch[] now = new Touch[0];
 		public static Vector3 mousePosition { get { return EngineHost.mousePosition; } }
-		public static bool GetMouseButton(int button) { return button == 0 && EngineHost.mouseButton; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
 		public static int touchCount { get { return now.Length; } }

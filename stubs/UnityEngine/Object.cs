@@ -16,7 +16,6 @@ namespace UnityEngine
 		// A destroyed object compares equal to null, as in Unity.
 		public static bool operator ==(Object a, Object b) { return ReferenceEquals(a, b) || Dead(a) && Dead(b); }
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
-		public static implicit operator bool(Object o) { return !Dead(o); }
 		public override bool Equals(object o) { return o is Object ? this == (Object)o : o == null && destroyed; }
 		public override int GetHashCode() { return base.GetHashCode(); }
 		internal Object Copy() { return (Object)MemberwiseClone(); }
@@ -26,23 +25,6 @@ namespace UnityEngine
 			GameObject src = original as GameObject ?? ((Component)original).gameObject;
 			GameObject clone = EngineHost.Clone(src);
 			return original is GameObject ? clone : clone.comps[src.comps.IndexOf((Component)original)];
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			Object o = Instantiate(original);
-			Transform t = o is GameObject ? ((GameObject)o).transform : ((Component)o).transform;
-			t.position = position;
-			t.rotation = rotation;
-			return o;
-		}
-
-		// Takes effect at once: OnDestroy runs, the object leaves the scene and compares equal to null.
-		public static void Destroy(Object obj)
-		{
-			if (obj is GameObject) EngineHost.Kill((GameObject)obj);
-			else if (obj is Component && !(obj is Transform)) EngineHost.Kill((Component)obj);
-			else if (!Dead(obj)) obj.destroyed = true;
 		}
 
 		public static void DontDestroyOnLoad(Object target)
@@ -108,8 +90,6 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null); }
-
 		// Calls the method of that name (any access level) on every behaviour of an active object.
 		public void SendMessage(string methodName, object value)
 		{
@@ -139,10 +119,7 @@ namespace UnityEngine
 		public GameObject gameObject { get; internal set; }
 		public Transform transform { get { return gameObject.transform; } }
 		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
-		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-		public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
 	}
 
 	public class Behaviour : Component
@@ -167,8 +144,6 @@ namespace UnityEngine
 			c.Step();
 			return c;
 		}
-
-		public void StopAllCoroutines() { EngineHost.Stop(this); }
 	}
 
 	public sealed class Coroutine
