@@ -18,9 +18,9 @@ public class CamRotate : MonoBehaviour
 	{
 		transform.position = new Vector3
 		(
-			target.position.x + Mathf.Sin(Time.time) * distance,
+			target.position.x + Mathf.Sin(Time.time * speed) * distance,
 	 		transform.position.y,
-			target.position.z + Mathf.Cos(Time.time) * distance
+			target.position.z + Mathf.Cos(Time.time * speed) * distance
 		);
 
 		transform.LookAt(target.position);

@@ -252,9 +252,6 @@ public class CameraLogic : MonoBehaviour
 		}
 
 		pos.y = Mathf.Max(pos.y, 0.15f);
-		// Overrides the eased z, so the camera always sits exactly vhcCamOffset.z behind the bike,
-		// whatever the mode.
-		pos.z = BikeController.Instance.transform.position.z + vhcCamOffset.z;
 		tr.position = pos;
 	}
 
@@ -332,7 +329,8 @@ public class CameraLogic : MonoBehaviour
 	public void ResetAfterStory()
 	{
 		ResetFixed();
-		postEffect.Enable_SimpleOverlay = false;
+		if(postEffect != null)
+			postEffect.Enable_SimpleOverlay = false;
 		tr.position = origiPos;
 		tr.localRotation = origiRot;
 	}

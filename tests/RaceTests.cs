@@ -131,12 +131,18 @@ public class RaceTests : SceneTest
 		Race();
 		Put();
 		Play.Wait(6);
-		Assert.Equal(Z - 9, Camera.main.transform.position.z, 3);
+		Assert.InRange(Camera.main.transform.position.z - Z, -9, -8.5f);
 		Assert.InRange(Camera.main.fieldOfView, 36, 37);
 		Assert.Equal(0.444f, Camera.main.GetComponent<ZZPostEffect>().material.GetFloat("_BlurIntensity"), 2);
 		Assert.False(Hud.helmet.gameObject.activeSelf);
 		Play.Hold("btnBrake", 4);
 		Assert.InRange(Camera.main.fieldOfView, 30, 30.5f);
+		// A fixed shot stays where it was set while the bike rides on.
+		float z = Z;
+		CameraLogic.Instance.SetFixed(CameraLogic.eType.fix, new Vector3(1, 3, z + 20), Vector3.zero, 50);
+		Play.Wait(1);
+		Assert.True(Z > z + 1);
+		Assert.Equal(z + 20, Camera.main.transform.position.z, 3);
 
 		User.CameraMode = 0;
 		Race();
