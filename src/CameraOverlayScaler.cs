@@ -7,21 +7,21 @@ using UnityEngine;
 public class CameraOverlayScaler : MonoBehaviour {
 	public Camera camera;
 	
-	private float b;
+	private float distance;
 	private float aspectRatio;
 
 	void Start () {
-		b = this.transform.localPosition.z;
+		distance = this.transform.localPosition.z;
 		aspectRatio = this.transform.localScale.x/this.transform.localScale.y;
 	}
 	
 	void Update () {
-		// Visible height at distance b is 2·b·tan(fov/2); at fov 40 and b 1 that is about 0.73.
-		float a = Mathf.Tan(camera.fieldOfView/2*Mathf.Deg2Rad)*b *2;
+		// Visible height is 2·distance·tan(fov/2); at fov 40 and distance 1 that is about 0.73.
+		float height = Mathf.Tan(camera.fieldOfView/2*Mathf.Deg2Rad)*distance *2;
 
 		Vector3 scale = this.transform.localScale;
-		scale.y = a;
-		scale.x = a * aspectRatio;
+		scale.y = height;
+		scale.x = height * aspectRatio;
 		this.transform.localScale = scale;
 	}
 }

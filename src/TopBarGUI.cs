@@ -46,10 +46,10 @@ public class TopBarGUI : GUI_Base
 	void RefreshGUI()
 	{
 		// Throttles the refresh to once every 0.5 s instead of every frame.
-		tt -= Time.deltaTime;
-		if(tt > 0) return;
+		refreshTimer -= Time.deltaTime;
+		if(refreshTimer > 0) return;
 		
-		tt = 0.5f;
+		refreshTimer = 0.5f;
 
 		txt_cash.SetText("$" + Util.FormatCash(User.Cash));
 		txt_bikeCount.SetText(string.Format("YOU OWN\n{0}/{1} BIKES", User.GetBikesOwned(), User.GetBikesMax()));
@@ -75,7 +75,7 @@ public class TopBarGUI : GUI_Base
 	//======================================================================
 	#region TICK
 
-	float tt = 0;
+	float refreshTimer = 0;
 	protected override void Update()
 	{
 		base.Update();
