@@ -130,7 +130,7 @@ public class CameraLogic : MonoBehaviour
 		timeFixedChangedToFollow = 0;
 	}
 
-    void Update2()
+    void UpdatePostEffect()
     {
 		if (type == eType.weapon)
 			return;
@@ -160,7 +160,7 @@ public class CameraLogic : MonoBehaviour
 
 	void Update()
 	{
-        Update2();
+        UpdatePostEffect();
 
 		if (type == eType.weapon)
 			return;
@@ -231,10 +231,7 @@ public class CameraLogic : MonoBehaviour
         if (type == eType.follow || type == eType.follow_beast)
 		    posNeed.y = Mathf.Clamp(posNeed.y, minHeight, maxHeight);
         if(type == eType.follow_gameover)
-        {
-            float m = 5;
-            posNeed.x = Mathf.Clamp(posNeed.x, -m, m);
-        }
+            posNeed.x = Mathf.Clamp(posNeed.x, -5, 5);
 
         // Keeps the target above ground in every mode, including fixed shots.
         posNeed.y = Mathf.Max(posNeed.y, 0.15f);
@@ -255,24 +252,24 @@ public class CameraLogic : MonoBehaviour
 		tr.position = pos;
 	}
 
-	void MoveToPos(float speed)
+	void MoveToPos(float rate)
 	{
         // These factors grow for 0.8 seconds after beastChangeTime, so axis catch-up starts gentle
         // and then firms up.
-        float m = 1.5f + Mathf.Min(Time.time - beastChangeTime, .8f);
-        float m2 = .2f+Mathf.Min(Time.time - beastChangeTime, .8f);
-        float m3 = .7f + Mathf.Min((Time.time - beastChangeTime)*.5f, .3f);
+        float mulX = 1.5f + Mathf.Min(Time.time - beastChangeTime, .8f);
+        float mulY = .2f+Mathf.Min(Time.time - beastChangeTime, .8f);
+        float mulZ = .7f + Mathf.Min((Time.time - beastChangeTime)*.5f, .3f);
 
 		timeFixedChangedToFollow += Time.deltaTime;
 		// Reaches 1 two seconds after ResetFixed; until then the camera only partly moves toward
 		// its target.
 		float mulVal = Mathf.Clamp01(timeFixedChangedToFollow*.5f);
 		
-		pos.x += (posNeed.x - pos.x) * Time.deltaTime * mulVal * speed * m;
-		pos.y += (posNeed.y - pos.y) * Time.deltaTime * mulVal * speed * m2;
-		// Because the product with deltaTime and speed can exceed 1 at low frame rates, pos can
+		pos.x += (posNeed.x - pos.x) * Time.deltaTime * mulVal * rate * mulX;
+		pos.y += (posNeed.y - pos.y) * Time.deltaTime * mulVal * rate * mulY;
+		// Because the product with deltaTime and rate can exceed 1 at low frame rates, pos can
 		// overshoot posNeed.
-		pos.z += (posNeed.z - pos.z) * Time.deltaTime * mulVal * speed * Mathf.Lerp(7, 1.6f, vhcSlowDown)*m3;
+		pos.z += (posNeed.z - pos.z) * Time.deltaTime * mulVal * rate * Mathf.Lerp(7, 1.6f, vhcSlowDown)*mulZ;
 	}
 
 	void UpdateRotation()
