@@ -180,8 +180,8 @@ public class ResultsGUI : GUI_Base {
 	public new IEnumerator Show()
 	{
 		gameObject.SetActive(false);
-		// The screen is parked far off-camera before the base Show runs, presumably so it is not
-		// seen in its default place before being positioned.
+		// The screen is parked far off-camera before the base Show runs, so it is not seen in its
+		// default place before being positioned.
 		transform.position = Vector3.down * 10000; // HACK
 		// Back or Escape leaves for the garage, just like the back button.
 		OnEscapePressed = this.OnButtonGarageIE;

@@ -253,13 +253,13 @@ public class ShopGUI : GUI_Base
 		pos.x += scrollSpeed * Time.deltaTime;
 
 		// Content width of the pack strip in world units.
-		float sxx = 1300f;
+		float packStripWidth = 1300f;
 		// The right limit is half the strip (-650) or half the screen, whichever is further right.
 		// With a 1000-wide screen: max -500, min -500 - 1300 + 1000 = -800.
-		float maxPos = Mathf.Max(-sxx/2, -screenEnd);
+		float maxPos = Mathf.Max(-packStripWidth/2, -screenEnd);
 		// Min never exceeds max, so a screen wider than the strip pins it in place rather than
 		// inverting the clamp.
-		float minPos = Mathf.Min(maxPos - sxx + (screenEnd*2), maxPos);
+		float minPos = Mathf.Min(maxPos - packStripWidth + (screenEnd*2), maxPos);
 		
 		pos.x = Mathf.Clamp(pos.x, minPos, maxPos);
 		
