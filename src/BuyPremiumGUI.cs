@@ -23,7 +23,7 @@ public class BuyPremiumGUI : GUI_Base {
 
 		if( product != null ) {
 		
-            txt_price.SetText( PluginManager.iap.GetIAPProduct(eIAP.Premium_NC).formattedPrice );
+            txt_price.SetText( product.formattedPrice );
 		}
 		else {
 			// no valid iap product, cancel

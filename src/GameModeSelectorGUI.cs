@@ -116,14 +116,12 @@ public class GameModeSelectorGUI : GUI_Base {
 
 	void RefreshEnergy() {
 		int lives = User.Lives;
-		// Must match the fuel cap used by User; with 3 of 6 lives the bar is 0.5 wide.
-		int livesMax = 6;
-		
-		float progress = lives/(float)livesMax;
+		// With 3 of 6 lives the bar is 0.5 wide.
+		float progress = lives/(float)User.LivesMax;
 		pbFuel.SetProgress(progress);
 		rendFuel.material.mainTextureScale = new Vector2(progress,1);
 		
-		if( lives<livesMax ) {
+		if( lives<User.LivesMax ) {
 			txt_fuelTime.SetText( Util.GetFormattedTime(User.GetRechargeCountdown()) );	
 		}
 		else {

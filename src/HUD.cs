@@ -151,8 +151,6 @@ public class HUD : GUI_Base
 		// deactivated.
 		GUI2D.Instance.StartCoroutine(FlashInputButtons());
 
-		bool isHW = PluginManager.Instance != null;
-
 		// With no helmet, or in camera mode 1, both overlays stay hidden. They are still scaled to
 		// the screen below.
 		if(!User.Helmet || User.CameraMode == 1)

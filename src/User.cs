@@ -6,7 +6,7 @@ using System;
 /// </summary>
 public static class User {
 
-	const int LivesMax = 6;
+	public const int LivesMax = 6;
 	// One life comes back every 10 minutes.
 	static readonly long LifeTicks = TimeSpan.FromMinutes(10).Ticks;
 
